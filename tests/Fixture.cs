@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.Hosting;
+using Dot.StreamObject;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -33,8 +35,10 @@ namespace Ixlelin.UserPanel.Tests
 	/// A fresh database from db/ixlelin.sql for each test, where the site and this domain both find it
 	/// (web.config is this assembly's config too).
 	/// </summary>
-	public abstract class Fixture
+	public abstract class Fixture : IDisposable
 	{
+		protected StreamContext Trans;
+
 		private static readonly string Root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site");
 		private static Site _Site;
 
@@ -71,6 +75,31 @@ namespace Ixlelin.UserPanel.Tests
 		protected static string Page(string query)
 		{
 			return _Site.Page(query);
+		}
+
+		/// <summary>
+		/// The model set up as UID02145AUI.Process does it, in a writeable transaction: one a request.
+		/// </summary>
+		protected UID02145AM Model(string logonId = "ADMIN")
+		{
+			Trans?.Close();
+			Trans = new StreamContext("IXLELIN");
+			Trans.Writeable = true;
+			UID02145AM model = new UID02145AM();
+			model.ZZLOGON_ID = logonId;
+			model.Trans = Trans;
+			model.Initialize();
+			return model;
+		}
+
+		protected static string Errors(UID02145AE entity)
+		{
+			return string.Join(";", entity.Exceptions.Select(e => e.Name + " " + e.Logistic));
+		}
+
+		public void Dispose()
+		{
+			Trans?.Close();
 		}
 	}
 }
