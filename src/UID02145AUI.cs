@@ -99,7 +99,7 @@ namespace Ixlelin.UserPanel
                         _XEventArgs.Data["LOOKUP_COLUMN_NAME"]="DESK_DT";
 
                         _UID02145AV.ZZPanels["UID02145A","lookup"]=_UID02145AV.ZZLookup;
-                        _UID02145AV.ZZPanels["UID02145A","column"]=_UID02145AV.ZZLookup;
+                        _UID02145AV.ZZPanels["UID02145A","column"]=_UID02145AV.ZZWebOption;
                     }		
             }	
             else if (cDefined_Code == "PICKUP")

@@ -1,6 +1,6 @@
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
-using System.Web;
 using Xunit;
 
 namespace Ixlelin.UserPanel.Tests
@@ -17,7 +17,7 @@ namespace Ixlelin.UserPanel.Tests
 			string query = "ZZLiveBlock=DEMO";
 			for (int i = 0; i < fields.Length; i += 2)
 			{
-				query += "&" + fields[i] + "=" + HttpUtility.UrlEncode(fields[i + 1]);
+				query += "&" + fields[i] + "=" + WebUtility.UrlEncode(fields[i + 1]);
 			}
 			_Page = Page(query);
 			return _Page;
@@ -25,7 +25,7 @@ namespace Ixlelin.UserPanel.Tests
 
 		private string Value(string name)
 		{
-			return HttpUtility.HtmlDecode(Regex.Match(_Page, "name=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
+			return WebUtility.HtmlDecode(Regex.Match(_Page, "name=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
 		}
 
 		private string Input(string name)
@@ -112,6 +112,11 @@ namespace Ixlelin.UserPanel.Tests
 			Assert.Equal("mail", Value("Txt_Quick_Data"));
 			Assert.Equal("ZNDESKTM.ICON_NAME", Value("Txt_Quick_Field"));
 			Assert.Equal("0000000002", Value("Txt_ZNDESKTM_DESK_DT"));
+			Post("ZZEventArgs", "RETRIEVE:LOOKUP", "ZZEventStatus", "VIEW", "Txt_Quick_Field", "", "Txt_Quick_Data", "0000000001");
+			Post("ZZEventArgs", "RETRIEVE:ACTIVETAB", "ZZEventStatus", "VIEW", "ZZPanels", Value("ZZPanels"));
+			Assert.Equal("0000000001", Value("Txt_Quick_Data"));
+			Assert.Equal("ZZLOOKUP_ANY_COLUMN", Value("Txt_Quick_Field"));
+			Assert.Equal("0000000001", Value("Txt_ZNDESKTM_DESK_DT"));
 		}
 
 		[Fact]
