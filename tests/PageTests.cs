@@ -178,7 +178,7 @@ namespace Ixlelin.UserPanel.Tests
 			Post("ZZEventArgs", "XYZ:ABC", "ZZEventStatus", "OWN", "Txt_ZNDESKTM_ICON_NAME", "mine.png");
 			Assert.Equal("OWN", Value("ZZVIEW_STATUS_CODE"));
 			Assert.Equal("mine.png", Value("Txt_ZNDESKTM_ICON_NAME"));
-			Assert.DoesNotContain("ZZException", _Page);
+			Assert.DoesNotContain("class=\"ZZException\"", _Page);
 		}
 
 		[Fact]

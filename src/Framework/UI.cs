@@ -258,7 +258,7 @@ namespace Ixlelin.Framework.UI
 
 		public void Render(HtmlTextWriter w)
 		{
-			w.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\" /><title>{0}</title></head><body><form method=\"post\">", AComponent.Html(UID_CODE));
+			w.Write("<!DOCTYPE html><html><head><meta charset=\"utf-8\" /><title>{0}</title><style>.ZZPointer {{ background: #dde; }} .ZZException {{ color: #c00; }}</style></head><body><form method=\"post\">", AComponent.Html(UID_CODE));
 			foreach (string name in EventFields)
 			{
 				AComponent.Hide(w, name, name == "IsPostBack" ? "YES" : "");
