@@ -54,7 +54,7 @@ namespace Ixlelin.Framework.UI
 			w.Write("<input type=\"hidden\" name=\"{0}\" value=\"{1}\" />", Html(name), Html(value));
 		}
 
-		protected string Attributes(string viewStatus)
+		protected virtual string Attributes()
 		{
 			return (Depend == "" ? "" : " data-depend=\"" + Html(Depend) + "\"") + (OnBlurEvents == "" ? "" : " onblur=\"" + Html(OnBlurEvents) + "\"");
 		}
@@ -66,7 +66,7 @@ namespace Ixlelin.Framework.UI
 				Hide(w, Name, Text);
 				return;
 			}
-			w.Write("<input type=\"{0}\" name=\"{1}\" value=\"{2}\"{3}{4} />", InputType, Html(Name), Html(Text), Length > 0 ? " size=\"" + Length + "\"" : "", Attributes(viewStatus) + (Editable(viewStatus) ? "" : " readonly=\"readonly\""));
+			w.Write("<input type=\"{0}\" name=\"{1}\" value=\"{2}\"{3}{4} />", InputType, Html(Name), Html(Text), Length > 0 ? " size=\"" + Length + "\"" : "", Attributes() + (Editable(viewStatus) ? "" : " readonly=\"readonly\""));
 		}
 	}
 
@@ -74,6 +74,11 @@ namespace Ixlelin.Framework.UI
 	{
 		public WebBrowser Browser { get; set; }
 		public string UGET_CODE { get; set; } = "";
+
+		protected override string Attributes()
+		{
+			return base.Attributes() + (Browser == null ? "" : " list=\"" + Html(Name) + "_list\"");
+		}
 
 		public override void Render(HtmlTextWriter w, string viewStatus)
 		{
@@ -112,7 +117,7 @@ namespace Ixlelin.Framework.UI
 				base.Render(w, viewStatus);
 				return;
 			}
-			w.Write("<input type=\"checkbox\" name=\"{0}\" value=\"True\"{1}{2} />", Html(Name), Text == "True" ? " checked=\"checked\"" : "", Attributes(viewStatus) + (Editable(viewStatus) ? "" : " onclick=\"return false;\""));
+			w.Write("<input type=\"checkbox\" name=\"{0}\" value=\"True\"{1}{2} />", Html(Name), Text == "True" ? " checked=\"checked\"" : "", Attributes() + (Editable(viewStatus) ? "" : " onclick=\"return false;\""));
 		}
 	}
 
