@@ -688,6 +688,7 @@ namespace Ixlelin.UserPanel
       objRetrieveEntity = new CriteriaRetrieve(typeof(ZNDESKTMEntity));
       objCondition = objRetrieveEntity.NewCondition();
       objCondition.Equals("DESK_DT", _Entity.DESK_DT);      
+      _DataPermission.TABLE_NAME = "ZNDESKTM";
       _DataPermission.UpdateCondition(objCondition);
 
       EntityObject objEntityObject = (EntityObject)Trans.RetrieveEntity(objRetrieveEntity);

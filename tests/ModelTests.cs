@@ -185,14 +185,19 @@ namespace Ixlelin.UserPanel.Tests
 		}
 
 		[Fact]
-		public void ARowOfAnotherSecurityCodeIsNeitherRetrievedNorDeleted()
+		public void ARowOfAnotherSecurityCodeIsNeitherRetrievedNorUpdatedNorDeleted()
 		{
 			Sql("UPDATE ZNDESKTM SET ZSECURITY_CODE1 = 'BRANCH' WHERE DESK_DT = '0000000002'");
 			Assert.Equal("0000000001", Retrieve(Model(), "LAST").DESK_DT);
 			Assert.Equal("Unproven", Retrieve(Model(), "PICKUP", "0000000002").DATA_STATUS_CODE);
+			UID02145AE taken = NewEntry();
+			taken.DESK_DT = "0000000002";
+			taken.ICON_NAME = "taken.png";
+			Assert.Equal("DESK_DT DataNotFd", Errors(Model().Update(taken)));
 			Assert.Equal("DESK_DT DataNotFd", Errors(Model().Delete(new UID02145AE { DESK_DT = "0000000002" })));
 			Trans.Commit();
 			Assert.Equal("2", Sql("SELECT COUNT(*) FROM ZNDESKTM"));
+			Assert.Equal("mail.png|", Sql("SELECT ICON_NAME || '|' || COALESCE(ZCHG_USER, '') FROM ZNDESKTM WHERE DESK_DT = '0000000002'"));
 		}
 	}
 }
