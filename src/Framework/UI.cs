@@ -276,7 +276,7 @@ namespace Ixlelin.Framework.UI
 			w.Write("</div>");
 			foreach (LogisticException exception in Exceptions)
 			{
-				w.Write("<div class=\"ZZException\">{0}</div>", AComponent.Html(exception.Name + " " + exception.Logistic + " " + exception.Refx));
+				w.Write("<div class=\"ZZException\">{0}</div>", AComponent.Html(exception.Message));
 			}
 			_Lookup.Render(w);
 			_Form.Render(w, VIEW_STATUS_CODE);
