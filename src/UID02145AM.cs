@@ -227,7 +227,7 @@ namespace Ixlelin.UserPanel
       QueryRows objQueryRows = new QueryRows(Trans);
       objQueryRows.CommandText = oZZQLite.SQLStatement;
 
-      objQueryRows.Top = 10;
+      objQueryRows.Top = objEventArgs.Top;
       objQueryRows.Open();
 
       #region 4.entity에 retreive된 데이터를 복사-- 

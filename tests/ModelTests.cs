@@ -161,6 +161,9 @@ namespace Ixlelin.UserPanel.Tests
 			args.Data["V1"] = "GUE";
 			Wxf some = model.Search(args, new UID02145AE()).Wxf;
 			Assert.Equal("0000000002", Assert.Single(some.Rows).getValue("DESK_DT"));
+			Trans.Close();
+			Sql("WITH RECURSIVE n(i) AS (SELECT 3 UNION ALL SELECT i + 1 FROM n WHERE i < 12) INSERT INTO ZNDESKTM (DESK_DT) SELECT printf('%010d', i) FROM n");
+			Assert.Equal(11, Model().Search(new XEventArgs { Top = 11 }, new UID02145AE()).Wxf.Rows.Count);
 		}
 
 		[Fact]
