@@ -366,16 +366,16 @@ namespace Ixlelin.UserPanel
             Condition objTempCondition;
             for(int forCount=0;forCount<arrayLookupColumn.Length;forCount++)
             {
-              string objRedeemValue = arrayLookupColumn[forCount];
+              string objLookupColumn = arrayLookupColumn[forCount];
 
               if (objEventArgs.Data.Count > 1)
               {
                 objTempCondition = objCondition.NewCondition();
-                objTempCondition.Expression(objRedeemValue, objLookupData);
+                objTempCondition.Expression(objLookupColumn, objLookupData);
               }
               else
               {
-                objCondition.Expression(objRedeemValue, objLookupData);
+                objCondition.Expression(objLookupColumn, objLookupData);
               }
             }
 
@@ -848,7 +848,7 @@ namespace Ixlelin.UserPanel
 
       return _Entity;
     }  
-    public UID02145AE UserDefine(XEventArgs cMethod, UID02145AE _Entity)
+    public UID02145AE UserDefine(XEventArgs objEventArgs, UID02145AE _Entity)
     {
       return _Entity;
     }
