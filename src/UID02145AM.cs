@@ -567,12 +567,12 @@ namespace Ixlelin.UserPanel
       _ZNDESKTM.ZADD_USER = ZZLOGON_ID;
       _DataPermission.TABLE_NAME = "ZNDESKTM";
       _DataPermission.DataAccessRight();
-      _ZNDESKTM.ZSECURITY_CODE1 = (string)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
-      _ZNDESKTM.ZSECURITY_CODE2 = (string)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
-      _ZNDESKTM.ZSECURITY_CODE3 = (string)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
-      _ZNDESKTM.ZSECURITY_CODE4 = (string)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
-      _ZNDESKTM.ZSECURITY_CODE5 = (string)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
-      _ZNDESKTM.ZSECURITY_CODE6 = (string)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
+      _ZNDESKTM.ZSECURITY_CODE1 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
+      _ZNDESKTM.ZSECURITY_CODE2 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
+      _ZNDESKTM.ZSECURITY_CODE3 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
+      _ZNDESKTM.ZSECURITY_CODE4 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
+      _ZNDESKTM.ZSECURITY_CODE5 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
+      _ZNDESKTM.ZSECURITY_CODE6 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
       _ZNDESKTM.ZSECURITY_RIGHT = _DataPermission.ACCESS_AUTH.getInteger("SECURITY_RIGHT");
 
        _Entity.UZADD_DATE = _Convert.ToDateTimeString(_ZNDESKTM.ZADD_DATE);
@@ -691,7 +691,7 @@ namespace Ixlelin.UserPanel
       _DataPermission.TABLE_NAME = "ZNDESKTM";
       _DataPermission.UpdateCondition(objCondition);
 
-      EntityObject objEntityObject = (EntityObject)Trans.RetrieveEntity(objRetrieveEntity);
+      EntityObject objEntityObject = Trans.RetrieveEntity(objRetrieveEntity);
       //-----------------------------------------------//
       // 2.Excute update command                       //
       //-----------------------------------------------// 
@@ -825,7 +825,7 @@ namespace Ixlelin.UserPanel
       objCondition.Equals("DESK_DT", _Entity.DESK_DT);  
       _DataPermission.DeleteCondition(objCondition);
 
-      EntityObject objEntityObject = (EntityObject)Trans.RetrieveEntity(objRetrieveEntity);
+      EntityObject objEntityObject = Trans.RetrieveEntity(objRetrieveEntity);
       //-----------------------------------------------//
       // 2.Excute update command                       //
       //-----------------------------------------------// 
