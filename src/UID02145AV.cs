@@ -644,9 +644,6 @@ namespace Ixlelin.UserPanel
 			objZNDESKTM_XUID_CODE.Text = "UID02145A";
 			oXForm.AuthObject(objZNDESKTM_XUID_CODE);
 
-			// CAPTION
-			String REVISION_DATE = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
-
 
 			// 有相依情形，動態面板
 			objXDepend.Process();
