@@ -61,7 +61,7 @@ namespace Ixlelin.UserPanel
 
 		private XConvert _Convert = new XConvert();
 		private ZZCaptions _Captions = new ZZCaptions();
-		private List<AComponent> _ZZCDFElect = new List<AComponent>();
+		private List<AComponent> _ZZCDFComponents = new List<AComponent>();
 		private UID02145AE _UID02145AEntity = new UID02145AE();
 		private WebTextBox objZNDESKTM_UID_CODE = new WebTextBox();
 		private WebBrowser objZNDESKTM_UID_CODEBrw = new WebBrowser();
@@ -560,9 +560,9 @@ namespace Ixlelin.UserPanel
 				objTmp.NEW_LINE = true;
 				objTmp.NEW_CELL = true;
 				objTmp.LINE_REVEAL = false;
-				// Each custom control is kept in _ZZCDFElect as well as being added to the form,
+				// Each custom control is kept in _ZZCDFComponents as well as being added to the form,
 				// so it can still be reached after the form is built.
-				_ZZCDFElect.Add(objTmp);
+				_ZZCDFComponents.Add(objTmp);
 				oXForm.AddObject(objTmp);
 			}
 
