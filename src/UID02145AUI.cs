@@ -386,8 +386,6 @@ namespace Ixlelin.UserPanel
 		{
 		    
 			_UID02145AV.OnInit(objHttpContext);
-			DbName =_UID02145AV.DbName;
-
 			DbName=_UID02145AV.DbName;
 			
 			ZZEventArgs = _UID02145AV.ZZEventArgs;
