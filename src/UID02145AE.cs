@@ -145,7 +145,7 @@ namespace Ixlelin.UserPanel
 		}
 	
 		/// <summary>
-		/// Key text for PICKUP: "DESK_DT=" plus the date, Base64-encoded. For example, DESK_DT "X"
+		/// Key text for PICKUP: "DESK_DT=" plus the key, Base64-encoded. For example, DESK_DT "X"
 		/// encodes "DESK_DT=X". PICKUP splits on '=' and decodes, so the name must stay DESK_DT.
 		/// </summary>
 		public string PK_DATA

@@ -118,7 +118,7 @@ namespace Ixlelin.UserPanel
             else if (cDefined_Code == "ACTIVETAB")
             {
                 // Restores what earlier events saved under the "UID02145A" panel keys, including
-                // the last date under XDESK_DT.
+                // the last DESK_DT under XDESK_DT.
                 _UID02145AV.ZZLookup=_UID02145AV.ZZPanels["UID02145A","lookup"];
                 _UID02145AV.ZZWebOption=_UID02145AV.ZZPanels["UID02145A","column"];
 

@@ -100,7 +100,7 @@ namespace Ixlelin.UserPanel
 		{
 			_UID02145AEntity.UID_CODE = _Convert.ToString(objZNDESKTM_UID_CODE.Text);
 			_UID02145AEntity.DESK_DT = _Convert.ToString(objZNDESKTM_DESK_DT.Text);
-			// The date may arrive on the query string under lnk_ZNDESKTM_DESK_DT. It is taken only
+			// The key may arrive on the query string under lnk_ZNDESKTM_DESK_DT. It is taken only
 			// on the first request and only when it is non-empty, so a posted-back form value is
 			// never overwritten by the link.
 			if(_STATUS_DATA["IsPostBack"] == "")
@@ -334,7 +334,7 @@ namespace Ixlelin.UserPanel
 				objZNDESKTM_DESK_DT.Length = 50;
 				objZNDESKTM_DESK_DT.Height = 0;
 				objZNDESKTM_DESK_DT.Decimal_Point = 0;
-				// The date field is hidden, so its value comes only from the entity or the
+				// The DESK_DT key field is hidden, so its value comes only from the entity or the
 				// query-string link read in setValue.
 				objZNDESKTM_DESK_DT.STATUS_CODE = "HIDDEN";
 				objZNDESKTM_DESK_DT.Compulsory = false;
@@ -631,7 +631,7 @@ namespace Ixlelin.UserPanel
 			objDATA_VFS_UXDIR_CODE.NEW_CELL = true;
 			objDATA_VFS_UXDIR_CODE.NEW_LINE = true;
 			// Index 102002 places this hidden field right after the UID code field, which has
-			// index 102000, and before the date field at 103000.
+			// index 102000, and before the DESK_DT field at 103000.
 			objDATA_VFS_UXDIR_CODE.Index = 102002;
 			objDATA_VFS_UXDIR_CODE.STATUS_CODE = "HIDDEN";
 			oXForm.AddObject(objDATA_VFS_UXDIR_CODE);
